@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Microsoft.Office.Tools.Ribbon;
 using Microsoft.Office.Interop.PowerPoint;
 using Microsoft.Office.Core;
 using System.Runtime.CompilerServices;
@@ -21,12 +20,12 @@ namespace LorbeTec.Utils
         {
             // 选定的几个shape按照主轴方向重排，主轴首尾形状位置不变
             // 把 选定形状 的左上角位置存入列表 
-            List<ShapePosition> shapePositions = new List<ShapePosition>();
+            List<Bounds> shapePositions = new List<Bounds>();
             // Snapshot every top-left corner before moving anything, so later moves cannot change
             // the positions that are still to be read.
             foreach (Shape shape in selection.ShapeRange)
             {
-                shapePositions.Add(new ShapePosition(shape.Left, shape.Top));
+                shapePositions.Add(new Bounds { Left = shape.Left, Top = shape.Top });
             }
 
             // 按照左上角位置进行排序
