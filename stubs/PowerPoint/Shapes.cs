@@ -1,5 +1,4 @@
 // A stand-in for PowerPoint: a slide's shapes, kept in memory. No shape is rendered.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -68,12 +67,10 @@ namespace Microsoft.Office.Interop.PowerPoint
             get { return GroupItems == null ? left : GroupItems.Left; }
             set
             {
-                float offset = value - Left;
                 if (GroupItems == null)
                     left = value;
                 else
-                    foreach (Shape item in GroupItems)
-                        item.Left += offset;
+                    Transform(value - Left, 0, 1, 1);
             }
         }
 
@@ -82,12 +79,10 @@ namespace Microsoft.Office.Interop.PowerPoint
             get { return GroupItems == null ? top : GroupItems.Top; }
             set
             {
-                float offset = value - Top;
                 if (GroupItems == null)
                     top = value;
                 else
-                    foreach (Shape item in GroupItems)
-                        item.Top += offset;
+                    Transform(0, value - Top, 1, 1);
             }
         }
 
@@ -96,15 +91,10 @@ namespace Microsoft.Office.Interop.PowerPoint
             get { return GroupItems == null ? width : GroupItems.Width; }
             set
             {
-                float edge = Left, scale = value / Width;
                 if (GroupItems == null)
                     width = value;
                 else
-                    foreach (Shape item in GroupItems)
-                    {
-                        item.Left = edge + (item.Left - edge) * scale;
-                        item.Width *= scale;
-                    }
+                    Transform(0, 0, value / Width, 1);
             }
         }
 
@@ -113,15 +103,10 @@ namespace Microsoft.Office.Interop.PowerPoint
             get { return GroupItems == null ? height : GroupItems.Height; }
             set
             {
-                float edge = Top, scale = value / Height;
                 if (GroupItems == null)
                     height = value;
                 else
-                    foreach (Shape item in GroupItems)
-                    {
-                        item.Top = edge + (item.Top - edge) * scale;
-                        item.Height *= scale;
-                    }
+                    Transform(0, 0, 1, value / Height);
             }
         }
 
@@ -140,11 +125,11 @@ namespace Microsoft.Office.Interop.PowerPoint
             slide.Shapes.Items.Remove(this);
         }
 
-        // The copy lands where the shape is, above it.
+        // The copy lands where the shape is, on top of the slide's shapes.
         public ShapeRange Duplicate()
         {
             Shape copy = Clone(slide);
-            slide.Shapes.Items.Insert(slide.Shapes.Items.IndexOf(this) + 1, copy);
+            slide.Shapes.Items.Add(copy);
             return new ShapeRange(new[] { copy });
         }
 
@@ -159,7 +144,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             List<Shape> items = slide.Shapes.Items;
             int index = items.IndexOf(this);
             items.RemoveAt(index);
-            items.InsertRange(index, GroupItems.Cast<Shape>());
+            items.InsertRange(index, GroupItems.Items);
             return GroupItems;
         }
 
@@ -167,8 +152,8 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             Shape first = items[1];
             List<Shape> onSlide = first.slide.Shapes.Items;
-            int index = items.Cast<Shape>().Min(item => onSlide.IndexOf(item));
-            onSlide.RemoveAll(item => items.Cast<Shape>().Contains(item));
+            int index = items.Items.Min(item => onSlide.IndexOf(item));
+            onSlide.RemoveAll(items.Items.Contains);
             Shape group = new Shape(first.slide, MsoShapeType.msoGroup, 0, 0, 0, 0) { GroupItems = items };
             onSlide.Insert(index, group);
             return group;
@@ -182,6 +167,19 @@ namespace Microsoft.Office.Interop.PowerPoint
             return pasted;
         }
 
+        // Moves a group's members by the offsets and scales them from the group's left and top edges.
+        private void Transform(float offsetX, float offsetY, float scaleX, float scaleY)
+        {
+            float edgeX = Left, edgeY = Top;
+            foreach (Shape item in GroupItems)
+            {
+                item.Left = edgeX + offsetX + (item.Left - edgeX) * scaleX;
+                item.Top = edgeY + offsetY + (item.Top - edgeY) * scaleY;
+                item.Width *= scaleX;
+                item.Height *= scaleY;
+            }
+        }
+
         private Shape Clone(Slide target)
         {
             Shape copy = (Shape)MemberwiseClone();
@@ -190,26 +188,20 @@ namespace Microsoft.Office.Interop.PowerPoint
             if (TextFrame != null)
                 copy.TextFrame = TextFrame.Clone(copy);
             if (GroupItems != null)
-                copy.GroupItems = new ShapeRange(GroupItems.Cast<Shape>().Select(item => item.Clone(target)));
+                copy.GroupItems = new ShapeRange(GroupItems.Items.Select(item => item.Clone(target)));
             return copy;
         }
     }
 
-    public class Shapes : IEnumerable
+    // The slide's top-level shapes in z-order, the backmost first.
+    public class Shapes : Collection<Shape>
     {
         private readonly Slide slide;
 
         internal Shapes(Slide slide)
+            : base(new Shape[0])
         {
             this.slide = slide;
-        }
-
-        // Top-level shapes in z-order, the backmost first.
-        internal List<Shape> Items { get; } = new List<Shape>();
-
-        public int Count
-        {
-            get { return Items.Count; }
         }
 
         public Shape this[int index]
@@ -247,12 +239,6 @@ namespace Microsoft.Office.Interop.PowerPoint
             return Add(new Shape(slide, MsoShapeType.msoTable, left, top, width, height));
         }
 
-        // Enumerates a snapshot, so shapes can be deleted inside a foreach.
-        public IEnumerator GetEnumerator()
-        {
-            return Items.ToList().GetEnumerator();
-        }
-
         private Shape Add(Shape shape)
         {
             Items.Add(shape);
@@ -260,44 +246,37 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
     }
 
-    public class ShapeRange : IEnumerable
+    public class ShapeRange : Collection<Shape>
     {
-        private readonly List<Shape> shapes;
-
         internal ShapeRange(IEnumerable<Shape> shapes)
+            : base(shapes)
         {
-            this.shapes = shapes.ToList();
-        }
-
-        public int Count
-        {
-            get { return shapes.Count; }
         }
 
         public Shape this[int index]
         {
-            get { return shapes[index - 1]; }
+            get { return Items[index - 1]; }
         }
 
         // The range's bounding box.
         public float Left
         {
-            get { return shapes.Min(shape => shape.Left); }
+            get { return Items.Min(shape => shape.Left); }
         }
 
         public float Top
         {
-            get { return shapes.Min(shape => shape.Top); }
+            get { return Items.Min(shape => shape.Top); }
         }
 
         public float Width
         {
-            get { return shapes.Max(shape => shape.Left + shape.Width) - Left; }
+            get { return Items.Max(shape => shape.Left + shape.Width) - Left; }
         }
 
         public float Height
         {
-            get { return shapes.Max(shape => shape.Top + shape.Height) - Top; }
+            get { return Items.Max(shape => shape.Top + shape.Height) - Top; }
         }
 
         // Only a range of one shape has a text frame.
@@ -305,9 +284,9 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
             get
             {
-                if (shapes.Count != 1)
-                    throw new System.InvalidOperationException("A range of " + shapes.Count + " shapes has no text frame.");
-                return shapes[0].TextFrame;
+                if (Items.Count != 1)
+                    throw new System.InvalidOperationException("A range of " + Items.Count + " shapes has no text frame.");
+                return Items[0].TextFrame;
             }
         }
 
@@ -318,13 +297,8 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public void Select(MsoTriState replace = MsoTriState.msoTrue)
         {
-            for (int i = 0; i < shapes.Count; i++)
-                shapes[i].Select(i == 0 ? replace : MsoTriState.msoFalse);
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return shapes.ToList().GetEnumerator();
+            for (int i = 0; i < Items.Count; i++)
+                Items[i].Select(i == 0 ? replace : MsoTriState.msoFalse);
         }
     }
 }

@@ -6,26 +6,42 @@ using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.PowerPoint
 {
-    public class Slides : IEnumerable
+    // A collection that enumerates a snapshot of its items, so they can be deleted inside a foreach.
+    public class Collection<T> : IEnumerable
     {
-        private readonly Presentation presentation;
-        private readonly List<Slide> items = new List<Slide>();
-
-        internal Slides(Presentation presentation)
+        internal Collection(IEnumerable<T> items)
         {
-            this.presentation = presentation;
+            Items = items.ToList();
         }
+
+        internal List<T> Items { get; private set; }
 
         public int Count
         {
-            get { return items.Count; }
+            get { return Items.Count; }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return Items.ToList().GetEnumerator();
+        }
+    }
+
+    public class Slides : Collection<Slide>
+    {
+        private readonly Presentation presentation;
+
+        internal Slides(Presentation presentation)
+            : base(new Slide[0])
+        {
+            this.presentation = presentation;
         }
 
         // A window that shows no slide yet shows the first one added.
         public Slide Add(int index)
         {
             Slide slide = new Slide(presentation);
-            items.Insert(index - 1, slide);
+            Items.Insert(index - 1, slide);
             if (presentation.Window != null && presentation.Window.View.Slide == null)
                 presentation.Window.View.Slide = slide;
             return slide;
@@ -33,43 +49,26 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public SlideRange Range(params int[] indexes)
         {
-            return new SlideRange(indexes.Select(index => items[index - 1]));
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return items.ToList().GetEnumerator();
+            return new SlideRange(indexes.Select(index => Items[index - 1]));
         }
     }
 
-    public class SlideRange : IEnumerable
+    public class SlideRange : Collection<Slide>
     {
-        private readonly List<Slide> slides;
-
         internal SlideRange(IEnumerable<Slide> slides)
+            : base(slides)
         {
-            this.slides = slides.ToList();
-        }
-
-        public int Count
-        {
-            get { return slides.Count; }
         }
 
         // The first slide's shapes. A notes page is a range of one notes slide.
         public Shapes Shapes
         {
-            get { return slides[0].Shapes; }
+            get { return Items[0].Shapes; }
         }
 
         public void Select()
         {
-            slides[0].Presentation.Window.Selection.SelectSlides(slides);
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return slides.ToList().GetEnumerator();
+            Items[0].Presentation.Window.Selection.SelectSlides(Items);
         }
     }
 
@@ -122,33 +121,26 @@ namespace Microsoft.Office.Interop.PowerPoint
         public Sequence MainSequence { get; } = new Sequence();
     }
 
-    public class Sequence : IEnumerable
+    public class Sequence : Collection<Effect>
     {
-        private readonly List<Effect> effects = new List<Effect>();
-
-        public int Count
+        internal Sequence()
+            : base(new Effect[0])
         {
-            get { return effects.Count; }
         }
 
         public Effect AddEffect(Shape shape)
         {
-            Effect effect = new Effect(effects, shape);
-            effects.Add(effect);
+            Effect effect = new Effect(this, shape);
+            Items.Add(effect);
             return effect;
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return effects.ToList().GetEnumerator();
         }
     }
 
     public class Effect
     {
-        private readonly List<Effect> sequence;
+        private readonly Sequence sequence;
 
-        internal Effect(List<Effect> sequence, Shape shape)
+        internal Effect(Sequence sequence, Shape shape)
         {
             this.sequence = sequence;
             Shape = shape;
@@ -161,7 +153,7 @@ namespace Microsoft.Office.Interop.PowerPoint
 
         public void Delete()
         {
-            sequence.Remove(this);
+            sequence.Items.Remove(this);
         }
     }
 }
