@@ -747,13 +747,18 @@ namespace LorbeTec.Utils
         // 按文字 分隔 复制当前shape 为多个shape
         public static void SplitTextAndDuplicateShapes(Shape selectedShape, string text, string[] delimiter, bool isHorizontal, float distance)
         {
+            DuplicateShapePerSegment(selectedShape, text.Split(delimiter, StringSplitOptions.None), isHorizontal ? "horizontal" : "vertical", distance);
         }
 
         public static void SplitTextAndDuplicateShapes(Shape selectedShape, string text, string delimiter, string direction, float distance)
         {
             // One duplicate is made per segment. The original shape is kept.
             string[] textSegments = text.Split(new[] { delimiter }, StringSplitOptions.None);
+            DuplicateShapePerSegment(selectedShape, textSegments, direction, distance);
+        }
 
+        private static void DuplicateShapePerSegment(Shape selectedShape, string[] textSegments, string direction, float distance)
+        {
             Shape currentShape = selectedShape;
 
             for (int i = 0; i < textSegments.Length; i++)
