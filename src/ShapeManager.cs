@@ -666,9 +666,9 @@ namespace LorbeTec.Utils
                         slide.Shapes.Paste();
                         // The pasted shape is the last one in the slide's Shapes collection.
                         Shape newShape = slide.Shapes.Range(slide.Shapes.Count)[1];
-                        // Copies stack below the original at steps of 5 points, then the group is
-                        // resized to the original height.
-                        newShape.Top = shape.Top + shape.Height + i * 5; // 设置位置
+                        // Each copy is offset by its own height plus 5 points. The group is then
+                        // squeezed to the original's height.
+                        newShape.Top = shape.Top + i * newShape.Height + i * 5; // 设置位置
                         newShape.Left = shape.Left;
                         newShape.TextFrame2.TextRange.Text = parts[i]; // 设置文本
 
