@@ -92,7 +92,7 @@ namespace LorbeTec.Utils
                 // Check if the slide has notes
                 if (slide.NotesPage != null && slide.NotesPage.Shapes.Count > 0)
                 {
-                    string notes = slide.NotesPage.Shapes.Range().TextFrame.TextRange.Text;
+                    string notes = slide.NotesPage.Shapes[2].TextFrame.TextRange.Text;
                     notesList.Add(notes);
                 }
             }
