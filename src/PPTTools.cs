@@ -413,8 +413,8 @@ namespace LorbeTec.Utils
                                 {
                                     tableOnSlide.Width = (float)(slideWidth * 0.95);
                                     tableOnSlide.Height = (float)(slideHeight * 0.8);
-                                    tableOnSlide.Left = (slideWidth - shapeOnSlide.Width) / 2;
-                                    tableOnSlide.Top = (slideHeight - shapeOnSlide.Height) / 2;
+                                    tableOnSlide.Left = (slideWidth - tableOnSlide.Width) / 2;
+                                    tableOnSlide.Top = (slideHeight - tableOnSlide.Height) / 2;
                                 }
                         }
             }
