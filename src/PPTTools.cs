@@ -151,7 +151,7 @@ namespace LorbeTec.Utils
                         var originalText = shape.TextFrame2.TextRange.Text.Trim();
 
                         // 检查文本是否需要分割
-                        if (!Regex.IsMatch(originalText, "[\\n\\r \\t,、\\v]"))
+                        if (!Regex.IsMatch(originalText, "[\\n\\r \\t,、，\\v]"))
                             return; // 如果文本中不含分割符号，直接返回
 
                         // 根据文本中的分隔符决定分割方式
