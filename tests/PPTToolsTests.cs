@@ -195,9 +195,8 @@ namespace LorbeTec.Tests
             Slides slides = Host.Start(2);
             foreach (Slide slide in slides)
             {
-                Shape shape = slide.Box(0, 0, 10, 10);
-                slide.TimeLine.MainSequence.AddEffect(shape);
-                slide.TimeLine.MainSequence.AddEffect(shape);
+                slide.TimeLine.MainSequence.AddEffect();
+                slide.TimeLine.MainSequence.AddEffect();
             }
             slides.Range(2).Select();
 

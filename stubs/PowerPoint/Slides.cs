@@ -112,8 +112,8 @@ namespace Microsoft.Office.Interop.PowerPoint
 
     public class Master
     {
-        public float Width { get; set; }
-        public float Height { get; set; }
+        public float Width { get; internal set; }
+        public float Height { get; internal set; }
     }
 
     public class TimeLine
@@ -128,9 +128,9 @@ namespace Microsoft.Office.Interop.PowerPoint
         {
         }
 
-        public Effect AddEffect(Shape shape)
+        public Effect AddEffect()
         {
-            Effect effect = new Effect(this, shape);
+            Effect effect = new Effect(this);
             Items.Add(effect);
             return effect;
         }
@@ -140,13 +140,10 @@ namespace Microsoft.Office.Interop.PowerPoint
     {
         private readonly Sequence sequence;
 
-        internal Effect(Sequence sequence, Shape shape)
+        internal Effect(Sequence sequence)
         {
             this.sequence = sequence;
-            Shape = shape;
         }
-
-        public Shape Shape { get; private set; }
 
         // msoTrue makes the effect an exit animation.
         public MsoTriState Exit { get; set; }
