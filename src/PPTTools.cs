@@ -247,6 +247,8 @@ namespace LorbeTec.Utils
             thread.SetApartmentState(ApartmentState.STA);
             // 启动线程
             thread.Start();
+            // 等待分割完成，多个形状逐个分割，不会争用剪贴板
+            thread.Join();
         }
 
         // 标准化表格大小和位置

@@ -77,16 +77,19 @@ namespace LorbeTec.Tests
         }
 
         [Fact]
-        public void ProcessShapeSplitting2SplitsEachSelectedShape()
+        public void ProcessShapeSplitting2SplitsEachSelectedShapeInTurn()
         {
             Slide slide = Host.Start().First();
-            Shape original = slide.Box(0, 0, 300, 60, "甲，乙，丙");
-            Host.Select(original);
+            Shape first = slide.Box(0, 0, 300, 60, "甲，乙，丙");
+            Shape second = slide.Box(0, 100, 300, 60, "丁 戊");
+            Host.Select(first, second);
 
             PPTTools.ProcessShapeSplitting2(true);
 
-            Host.WaitUntilDeleted(slide, original);
+            Host.WaitUntilDeleted(slide, first);
+            Host.WaitUntilDeleted(slide, second);
             Assert.Equal(new[] { "甲", "乙", "丙" }, slide.Shapes[1].GroupItems.Cast<Shape>().Select(word => word.TextFrame.TextRange.Text));
+            Assert.Equal(new[] { "丁", "戊" }, slide.Shapes[2].GroupItems.Cast<Shape>().Select(word => word.TextFrame.TextRange.Text));
         }
 
         [Fact]
