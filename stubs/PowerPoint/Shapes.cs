@@ -148,8 +148,11 @@ namespace Microsoft.Office.Interop.PowerPoint
             return GroupItems;
         }
 
+        // PowerPoint groups two shapes or more, and refuses a single one.
         internal static Shape Group(ShapeRange items)
         {
+            if (items.Count < 2)
+                throw new System.Runtime.InteropServices.COMException("Group needs two shapes or more.");
             Shape first = items[1];
             List<Shape> onSlide = first.slide.Shapes.Items;
             int index = items.Items.Min(item => onSlide.IndexOf(item));
