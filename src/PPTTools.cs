@@ -203,6 +203,8 @@ namespace LorbeTec.Utils
                             // producing empty pieces. This differs from the line split, which
                             // keeps blank lines.
                             var parts = originalText.Split(new[] { ' ', '\t', ',', '，', '、' }, StringSplitOptions.RemoveEmptyEntries);
+                            if (parts.Length < 2)
+                                return; // 如果分割后不足两段，无需分割，直接返回
                             shape.Copy(); // 复制形状
 
                             // 用于存储新创建的形状的ID

@@ -679,6 +679,10 @@ namespace LorbeTec.Utils
                         shapeNames.Add(newShape.Name);
                     }
 
+                    // 只有一个形状时无法组合，留下这一个拷贝
+                    if (shapeNames.Count == 1)
+                        return;
+
                     Shape groupedShape = slide.Shapes.Range(shapeNames.ToArray()).Group();
 
                     groupedShape.Height = shape.Height; // 设置 group后的高度
@@ -710,6 +714,10 @@ namespace LorbeTec.Utils
                         // 形状名字认定
                         shapeNames.Add(newShape.Name);
                     }
+
+                    // 只有一个形状时无法组合，留下这一个拷贝
+                    if (shapeNames.Count == 1)
+                        return;
 
                     Shape groupedShape = slide.Shapes.Range(shapeNames.ToArray()).Group();
 

@@ -74,6 +74,11 @@ namespace LorbeTec.Tests
             Assert.Equal(new[] { "甲", "乙", "丙" }, slide.Texts());
             // Lefts +0, +105 and +210 at 100 pt each, then squeezed to 300 pt.
             Assert.Equal(new[] { 0, 105 * 300 / 310f, 210 * 300 / 310f }, slide.Shapes.Cast<Shape>().Select(word => word.Left), new FloatEquality());
+
+            // A separator with one word beside it leaves the shape whole.
+            Host.Select(slide.Box(0, 300, 100, 60, "丁，"));
+            PPTTools.ProcessShapeSplitting(false);
+            Assert.Equal(new[] { "甲", "乙", "丙", "丁，" }, slide.Texts());
         }
 
         [Fact]

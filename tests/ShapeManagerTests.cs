@@ -241,6 +241,11 @@ namespace LorbeTec.Tests
             Assert.Equal(new[] { 100f, 120f }, new[] { group.Top, group.Height });
             Assert.Equal(new[] { 100, 100 + 125 * 12 / 37f, 100 + 250 * 12 / 37f }, Tops(parts), new FloatEquality());
             Assert.All(parts, part => Assert.Equal(120 * 12 / 37f, part.Height, 3));
+
+            // Text without the delimiter gives one copy, which is not grouped.
+            ShapeManager.SplitShapeUniformly(shape, "丁", new[] { "|" }, false, 0);
+            Assert.Equal(3, slide.Shapes.Count);
+            Assert.Equal("丁", slide.Shapes[3].TextFrame.TextRange.Text);
         }
 
         [Fact]
@@ -255,6 +260,9 @@ namespace LorbeTec.Tests
             Assert.Equal(new[] { "", "a", "b" }, slide.Texts());
             // Lefts +0 and +105 at 100 pt each, then squeezed to 100 pt.
             Assert.Equal(new[] { 0, 105 * 100 / 205f }, Lefts(slide.Shapes[2], slide.Shapes[3]), new FloatEquality());
+
+            ShapeManager.SplitShapeUniformly(shape, "c", new[] { "," }, true, 0, false);
+            Assert.Equal(new[] { "", "a", "b", "c" }, slide.Texts());
         }
 
         [Fact]
