@@ -38,7 +38,7 @@ namespace LorbeTec.Utils
         {
             // Matching is substring-based and case-insensitive. Every shape with a text frame is
             // tested, including shapes with empty text.
-            foreach (Shape sldShape in sld.Shapes)
+            foreach (Shape sldShape in sld.Shapes.Cast<Shape>().ToList())
                 if (sldShape.HasTextFrame.Equals(Microsoft.Office.Core.MsoTriState.msoTrue))
                     if (sldShape.TextFrame.TextRange.Find(strText, 0, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoFalse) != null)
                         sldShape.Delete();
@@ -431,7 +431,7 @@ namespace LorbeTec.Utils
             var selection = application.ActiveWindow.Selection;
 
             foreach (Microsoft.Office.Interop.PowerPoint.Slide currentSlide in selection.SlideRange)
-                foreach (Effect animationEffect in currentSlide.TimeLine.MainSequence)
+                foreach (Effect animationEffect in currentSlide.TimeLine.MainSequence.Cast<Effect>().ToList())
                 {
                     // Exit is set on each effect right before it is removed from the main
                     // sequence.
@@ -445,7 +445,7 @@ namespace LorbeTec.Utils
         {
             // This uses the same substring, case-insensitive rule as DeleteObjectsContainingText,
             // but in a static form.
-            foreach (Shape shape in slide.Shapes)
+            foreach (Shape shape in slide.Shapes.Cast<Shape>().ToList())
                 if (shape.HasTextFrame == Microsoft.Office.Core.MsoTriState.msoTrue)
                     if (shape.TextFrame.TextRange.Find(searchText, 0, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoFalse) != null)
                         shape.Delete();
