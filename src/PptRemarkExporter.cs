@@ -54,9 +54,9 @@ namespace LorbeTec.Utils
             // 使用ThisAddIn类的Application属性获取完整的文件名
             string fullFilename = currentPresentation.FullName;
             string path = currentPresentation.Path;
-            // The file goes into the presentation's own folder and overwrites any existing file of
-            // this name.
-            string title = "text.csv";
+            // The chosen file, else text.csv. A file name without a folder goes into the
+            // presentation's own folder, and any existing file of this name is overwritten.
+            string title = string.IsNullOrEmpty(outputFilePath) ? "text.csv" : outputFilePath;
 
             using (StreamWriter sw = new StreamWriter(Path.Combine(path, title)))
             {

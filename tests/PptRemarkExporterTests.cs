@@ -8,15 +8,18 @@ namespace LorbeTec.Tests
     public class PptRemarkExporterTests
     {
         [Fact]
-        public void ExportCurrentRemarksWritesALinePerSlideToTextCsvBesideThePresentation()
+        public void ExportCurrentRemarksWritesALinePerSlideToTheChosenFileElseToTextCsvBesideThePresentation()
         {
             string file = Host.WritePptx("第一页备注", null, "third notes");
+            string chosen = Path.GetTempFileName();
             new ThisAddIn(new Microsoft.Office.Interop.PowerPoint.Application());
             Globals.ThisAddIn.Application.Presentations.Open(file, MsoTriState.msoFalse, MsoTriState.msoFalse, MsoTriState.msoTrue);
 
-            PptRemarkExporter.ExportCurrentRemarks("unused.txt");
+            PptRemarkExporter.ExportCurrentRemarks("");
+            PptRemarkExporter.ExportCurrentRemarks(chosen);
 
             Assert.Equal(new[] { "第一页备注", "", "third notes" }, File.ReadAllLines(Path.Combine(Path.GetDirectoryName(file), "text.csv")));
+            Assert.Equal(new[] { "第一页备注", "", "third notes" }, File.ReadAllLines(chosen));
         }
 
         [Fact]
