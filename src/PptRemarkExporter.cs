@@ -80,37 +80,44 @@ namespace LorbeTec.Utils
             Microsoft.Office.Interop.PowerPoint.Application powerPointApp = new Microsoft.Office.Interop.PowerPoint.Application();
 
 
-            // Open the PowerPoint presentation
-            Presentation presentation = powerPointApp.Presentations.Open(pptFilePath, MsoTriState.msoFalse, MsoTriState.msoFalse, MsoTriState.msoFalse);
-
-            // Create a list to store the notes of each slide
-            List<string> notesList = new List<string>();
-
-            // Slides without notes add no line, so output lines do not line up with slide numbers.
-            foreach (Slide slide in presentation.Slides)
+            Presentation presentation = null;
+            try
             {
-                // Check if the slide has notes
-                if (slide.NotesPage != null && slide.NotesPage.Shapes.Count > 0)
+                // Open the PowerPoint presentation
+                presentation = powerPointApp.Presentations.Open(pptFilePath, MsoTriState.msoFalse, MsoTriState.msoFalse, MsoTriState.msoFalse);
+
+                // Create a list to store the notes of each slide
+                List<string> notesList = new List<string>();
+
+                // Slides without notes add no line, so output lines do not line up with slide numbers.
+                foreach (Slide slide in presentation.Slides)
                 {
-                    string notes = slide.NotesPage.Shapes[2].TextFrame.TextRange.Text;
-                    notesList.Add(notes);
+                    // Check if the slide has notes
+                    if (slide.NotesPage != null && slide.NotesPage.Shapes.Count > 0)
+                    {
+                        string notes = slide.NotesPage.Shapes[2].TextFrame.TextRange.Text;
+                        notesList.Add(notes);
+                    }
+                }
+
+                // Write the notes to the output file
+                using (StreamWriter writer = new StreamWriter(outputFilePath))
+                {
+                    foreach (string notes in notesList)
+                    {
+                        writer.WriteLine(notes);
+                    }
                 }
             }
-
-            // Write the notes to the output file
-            using (StreamWriter writer = new StreamWriter(outputFilePath))
+            finally
             {
-                foreach (string notes in notesList)
-                {
-                    writer.WriteLine(notes);
-                }
+                // Close the presentation without saving changes, also after a failure
+                if (presentation != null)
+                    presentation.Close();
+
+                // Quit the PowerPoint application
+                powerPointApp.Quit();
             }
-
-            // Close the presentation without saving changes
-            presentation.Close();
-
-            // Quit the PowerPoint application
-            powerPointApp.Quit();
 
 
         }
