@@ -28,7 +28,7 @@ namespace LorbeTec.Utils
             foreach (Slide currentSlide in currentPresentation.Slides)
             {
                 // 检查当前幻灯片是否有备注页
-                if (currentSlide.NotesPage != null && currentSlide.NotesPage.Shapes.Count > 0)
+                if (currentSlide.NotesPage != null && currentSlide.NotesPage.Shapes.Count > 1)
                 {
                     // 检查备注页是否有文本
                     if (currentSlide.HasNotesPage == MsoTriState.msoTrue) 
@@ -93,7 +93,7 @@ namespace LorbeTec.Utils
                 foreach (Slide slide in presentation.Slides)
                 {
                     // Check if the slide has notes
-                    if (slide.NotesPage != null && slide.NotesPage.Shapes.Count > 0)
+                    if (slide.NotesPage != null && slide.NotesPage.Shapes.Count > 1)
                     {
                         string notes = slide.NotesPage.Shapes[2].TextFrame.TextRange.Text;
                         notesList.Add(notes);
