@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using DocumentFormat.OpenXml.Packaging;
 using Microsoft.Office.Interop.PowerPoint;
@@ -77,14 +76,6 @@ namespace LorbeTec.Tests
                 call();
             }
             return text;
-        }
-
-        // The split runs on a thread of its own and deletes the original last.
-        public static void WaitUntilDeleted(Slide slide, Shape original)
-        {
-            for (int i = 0; i < 200 && slide.Shapes.Cast<Shape>().Contains(original); i++)
-                Thread.Sleep(25);
-            Assert.DoesNotContain(original, slide.Shapes.Cast<Shape>());
         }
 
         // Writes a .pptx file with one slide per entry, whose notes slide holds the slide image

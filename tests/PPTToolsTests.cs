@@ -49,7 +49,7 @@ namespace LorbeTec.Tests
 
             PPTTools.ProcessShapeSplitting(true);
 
-            Host.WaitUntilDeleted(slide, original);
+            Assert.DoesNotContain(original, slide.Shapes.Cast<Shape>());
             Shape group = slide.Shapes[1];
             Assert.Equal(MsoShapeType.msoGroup, group.Type);
             Assert.Equal(120, group.Height, 3);
@@ -70,7 +70,7 @@ namespace LorbeTec.Tests
 
             PPTTools.ProcessShapeSplitting(false);
 
-            Host.WaitUntilDeleted(slide, original);
+            Assert.DoesNotContain(original, slide.Shapes.Cast<Shape>());
             Assert.Equal(new[] { "甲", "乙", "丙" }, slide.Texts());
             // Lefts +0, +105 and +210 at 100 pt each, then squeezed to 300 pt.
             Assert.Equal(new[] { 0, 105 * 300 / 310f, 210 * 300 / 310f }, slide.Shapes.Cast<Shape>().Select(word => word.Left), new FloatEquality());
@@ -91,8 +91,8 @@ namespace LorbeTec.Tests
 
             PPTTools.ProcessShapeSplitting2(true);
 
-            Host.WaitUntilDeleted(slide, first);
-            Host.WaitUntilDeleted(slide, second);
+            Assert.DoesNotContain(first, slide.Shapes.Cast<Shape>());
+            Assert.DoesNotContain(second, slide.Shapes.Cast<Shape>());
             Assert.Equal(new[] { "甲", "乙", "丙" }, slide.Shapes[1].GroupItems.Cast<Shape>().Select(word => word.TextFrame.TextRange.Text));
             Assert.Equal(new[] { "丁", "戊" }, slide.Shapes[2].GroupItems.Cast<Shape>().Select(word => word.TextFrame.TextRange.Text));
         }
