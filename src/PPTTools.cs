@@ -18,9 +18,7 @@ namespace LorbeTec.Utils
         public void RemoveObjectsContainingText()
         {
             var application = Globals.ThisAddIn.Application;
-            var presentation = application.ActivePresentation;
             var selection = application.ActiveWindow.Selection;
-            var slideCount = presentation.Slides.Count; // 获得幻灯片总页数
 
             foreach (Microsoft.Office.Interop.PowerPoint.Slide currentSlide in selection.SlideRange)
             {
@@ -178,7 +176,7 @@ namespace LorbeTec.Utils
                                 newShape.Top = shape.Top + i * heightPerLine + (i * 5); // 调整垂直位置
                                 newShape.Left = shape.Left;
                                 newShape.Width = shape.Width;
-                                newShape.Height = heightPerLine = shape.Height / lines.Length;
+                                newShape.Height = heightPerLine;
                                 newShape.TextFrame2.TextRange.Text = lines[i]; // 更新文本
                                 // Naming each copy by its unique Id lets Shapes.Range select
                                 // exactly the new shapes by name, even if other shapes on the
@@ -187,7 +185,6 @@ namespace LorbeTec.Utils
                                 newShapeIds.Add(newShape.Name);
                             }
 
-                            var index = myCurSlide.Shapes.Count;
                             // The copies are grouped so the whole set can be scaled back to the
                             // original height. This squeezes the 5pt gaps along with the shapes.
                             var rangeShape = myCurSlide.Shapes.Range(newShapeIds.ToArray()).Group(); // 组合新创建的形状
@@ -370,7 +367,6 @@ namespace LorbeTec.Utils
 
             foreach (Microsoft.Office.Interop.PowerPoint.Slide currentSlide in selection.SlideRange)
             {
-                var slideWidth = currentSlide.Master.Width;
                 var slideHeight = currentSlide.Master.Height;
                 // These thresholds are points, in the same units as Left and Top.
                 var targetLeft = 1.0;
