@@ -132,9 +132,6 @@ namespace LorbeTec.Utils
                 {
                     if (shape.Type == Microsoft.Office.Core.MsoShapeType.msoGroup)
                     {
-                        int count = shape.GroupItems.Count;
-                        Microsoft.Office.Interop.PowerPoint.Slide slide = shape.Parent as Microsoft.Office.Interop.PowerPoint.Slide;
-
                         // Selecting with msoTrue replaces the current selection with the freed
                         // members of this group.
                         shape.Ungroup().Select(MsoTriState.msoTrue);
@@ -532,7 +529,6 @@ namespace LorbeTec.Utils
             if (spacing < 0)
                 return;
 
-            float left = selection.ShapeRange[1].Left;
             float previousRight = selection.ShapeRange[1].Left + selection.ShapeRange[1].Width;
 
             // Chains in selection order. The first shape stays put, and each next shape starts one
@@ -540,7 +536,7 @@ namespace LorbeTec.Utils
             // 50 and spacing 5 puts the second at 65.
             for (int i = 2; i <= selection.ShapeRange.Count; i++)
             {
-                selection.ShapeRange[i].Left = (float)(previousRight + spacing); // 设置当前 shape的 左侧位置 = 与前一shape的右侧间隔spacing
+                selection.ShapeRange[i].Left = previousRight + spacing; // 设置当前 shape的 左侧位置 = 与前一shape的右侧间隔spacing
                 previousRight = selection.ShapeRange[i].Left + selection.ShapeRange[i].Width; // 将当前确定的右侧位置作为后一shape 左侧的参考
             }
         }
@@ -554,7 +550,6 @@ namespace LorbeTec.Utils
             if (spacing < 0)
                 return;
 
-            float top = selection.ShapeRange[1].Top;
             float previousBottom = selection.ShapeRange[1].Top + selection.ShapeRange[1].Height;
 
             // The first shape stays put, and each next shape starts one spacing below the previous
@@ -656,9 +651,6 @@ namespace LorbeTec.Utils
                 {
                     List<string> shapeNames = new List<string>();
 
-                    // 计算 等分后每个shape的高度
-                    float height = shape.Height / parts.Length;
-
                     // Empty text or a missing delimiter still yields one part, so at least one
                     // copy is made.
                     for (int i = 0; i < parts.Length; i++)
@@ -694,9 +686,6 @@ namespace LorbeTec.Utils
                 else
                 {
                     List<string> shapeNames = new List<string>();
-
-                    // 计算 等分后每个shape的宽度
-                    float width = shape.Width / parts.Length;
 
                     for (int i = 0; i < parts.Length; i++)
                     {
@@ -767,8 +756,6 @@ namespace LorbeTec.Utils
 
         private static void DuplicateShapePerSegment(Shape selectedShape, string[] textSegments, string direction, float distance)
         {
-            Shape currentShape = selectedShape;
-
             for (int i = 0; i < textSegments.Length; i++)
             {
                 // Duplicate the selected shape
@@ -808,7 +795,6 @@ namespace LorbeTec.Utils
         /// </summary>
         public static Shape GetSelectedShape()
         {
-            Microsoft.Office.Interop.PowerPoint.Application application = Globals.ThisAddIn.Application;
             Selection selection = Globals.ThisAddIn.Application.ActiveWindow.Selection;
             if (selection.Type == PpSelectionType.ppSelectionShapes)
             {
