@@ -18,7 +18,6 @@ namespace LorbeTec.Utils
         // 导出当前页面中的备注
         public static void ExportCurrentRemarks(string outputFilePath)
         {
-            Microsoft.Office.Interop.PowerPoint.Application pptApp = Globals.ThisAddIn.Application;
             Presentation currentPresentation = Globals.ThisAddIn.Application.ActivePresentation;
 
             // 存储每个幻灯片的备注
@@ -51,8 +50,6 @@ namespace LorbeTec.Utils
                 }
             }
 
-            // 使用ThisAddIn类的Application属性获取完整的文件名
-            string fullFilename = currentPresentation.FullName;
             string path = currentPresentation.Path;
             // The chosen file, else text.csv. A file name without a folder goes into the
             // presentation's own folder, and any existing file of this name is overwritten.
