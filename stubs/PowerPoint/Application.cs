@@ -88,7 +88,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         internal Presentation(Presentations presentations, string fullName, bool withWindow)
         {
             this.presentations = presentations;
-            FullName = fullName;
             Path = fullName.Length > 0 ? System.IO.Path.GetDirectoryName(fullName) : string.Empty;
             Slides = new Slides(this);
             Master = new Master { Width = 960, Height = 540 };
@@ -97,7 +96,6 @@ namespace Microsoft.Office.Interop.PowerPoint
         }
 
         public Slides Slides { get; private set; }
-        public string FullName { get; private set; }
 
         // The folder of the file; empty while the presentation has none.
         public string Path { get; private set; }
